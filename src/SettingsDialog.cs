@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class SettingsDialog : MonoBehaviour
+{
+	public void clearProgress()
+	{
+		// Erases all saved data, not just progress, before reloading level select.
+		PlayerPrefs.DeleteAll();
+		SceneManager.LoadScene("Level select");
+	}
+	
+	public void gainCoins()
+	{
+		Data.data().changeCoins(1000);
+		SceneManager.LoadScene("Level select");
+	}
+	
+	public void freeGift()
+	{
+		SceneManager.LoadScene("Gift");
+	}
+
+	public void closeSettings() {
+		GetComponent<Fade>().perform(0f, true);
+	}
+	
+	public void intro()
+	{
+		SceneManager.LoadScene("Intro");
+	}
+}
