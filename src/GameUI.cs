@@ -144,10 +144,15 @@ public class GameUI : MonoBehaviour {
 
 		pausePanel.restartButton.onClick.AddListener(tryAgainAction);
 		pausePanel.levelSelectButton.onClick.AddListener(levelSelectAction);
-		pausePanel.continueButton.onClick.AddListener(() => {
-			LevelControl.levelControl().paused = false;
+		pausePanel.continueButton.onClick.AddListener(resumeFromPause);
+	}
+
+	public void resumeFromPause () {
+		LevelControl.levelControl().paused = false;
+		// WinButton calls this without a pause; a never-shown panel has no Fade yet.
+		if (pausePanel.gameObject.activeSelf) {
 			pausePanel.SetInactive();
-		});
+		}
 	}
 
 	/// <summary>

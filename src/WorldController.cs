@@ -115,9 +115,9 @@ public class WorldController : MonoBehaviour
 			var worldId = world.worldIndex;
 			var savedRating = Data.data().ratingForWorld(worldId);
 			var calculatedRating = calculateRatingForWorld(worldId);
-			// Only ratings above oneGem that beat the saved rating earn a trophy, and only the
+			// Only ratings above oneStar that beat the saved rating earn a trophy, and only the
 			// first such world is reported.
-			if (calculatedRating > Rating.oneGem && calculatedRating > savedRating) {
+			if (calculatedRating > Rating.oneStar && calculatedRating > savedRating) {
 				worldOut = world;
 				ratingOut = calculatedRating;
 				return true;

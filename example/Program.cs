@@ -1,0 +1,86 @@
+// The start: a console host that does the Unity player's part. It builds the named scene in code,
+// builds the next one when the game loads it, runs frames and reads typed commands, one a line.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Host
+{
+	public const float frame = 1 / 30f;
+	static Dictionary<Text, string> shown = new Dictionary<Text, string>();
+	static string scene;
+
+	static void Main(string[] args) {
+		start(args.Length > 0 ? args[0] : "world 1-1");
+		string line;
+		while ((line = Console.ReadLine()) != null) {
+			if (line.Trim().Length == 0) continue;
+			Console.WriteLine("> " + line.Trim());
+			run(line);
+		}
+	}
+
+	public static void start(string sceneName) {
+		Engine.sceneBuilder = Scenes.build;
+		SceneManager.LoadScene(sceneName);
+		Engine.Step(frame);
+		report();
+	}
+
+	public static void run(string line) {
+		var words = line.Trim().Split(' ', 2);
+		string arg = words.Length > 1 ? words[1].Trim() : "";
+		switch (words[0]) {
+			case "wait": wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
+			case "key": press(down => Input.SetKey(Enum.Parse<KeyCode>(arg, true), down)); break;
+			case "button": press(down => Input.SetButton(arg, down)); break;
+			case "gamepad": Input.SetJoystickNames(arg == "on" ? new[] { "Gamepad" } : new string[0]); Engine.Step(frame); break;
+			case "pause": Engine.ApplicationPause(true); Engine.Step(frame); break;
+			case "tap": {
+				var target = find(arg)?.GetComponentInChildren<Interactable>();
+				if (target == null) Console.WriteLine("nothing to tap named " + arg);
+				else { target.interact(((Component)target).transform.position); Engine.Step(frame); }
+				break;
+			}
+			case "click": {
+				var button = find(arg)?.GetComponent<Button>();
+				if (button == null || !button.enabled || !button.interactable) Console.WriteLine("no button to click named " + arg);
+				else { button.onClick.Invoke(); Engine.Step(frame); }
+				break;
+			}
+			default: Console.WriteLine("commands: wait SECONDS, key KEYCODE, button NAME, gamepad on|off, tap OBJECT, click BUTTON, pause"); break;
+		}
+		report();
+	}
+
+	public static void wait(float seconds) {
+		for (float t = 0; t < seconds - 1e-4f; t += frame) Engine.Step(frame);
+	}
+
+	static void press(Action<bool> set) {
+		set(true); Engine.Step(frame);
+		set(false); Engine.Step(frame);
+	}
+
+	/// <summary>The first active object of that name.</summary>
+	public static GameObject find(string name) =>
+		UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+
+	/// <summary>Prints the scene when it changed and the texts of active labels that changed.</summary>
+	static void report() {
+		if (SceneManager.GetActiveScene().name != scene) {
+			scene = SceneManager.GetActiveScene().name;
+			shown.Clear();
+			Console.WriteLine("[scene] " + scene);
+		}
+		foreach (var label in UnityEngine.Object.FindObjectsOfType<Text>()) {
+			if (shown.TryGetValue(label, out var text) && text == label.text) continue;
+			shown[label] = label.text;
+			if (label.text.Length > 0) Console.WriteLine("[" + label.name + "] " + label.text.Replace("\n", " / "));
+		}
+	}
+}

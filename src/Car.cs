@@ -1,0 +1,3 @@
+// A road vehicle: moves like a train but never gets a control.
+public class Car : Train {
+}

@@ -1,0 +1,7 @@
+public class Level
+{
+	public LevelId levelId;
+	public WorldId worldId;
+	public LevelId[] dependencies;
+	public LevelId? nextLevel;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// Marks a path piece of a level-select world; LevelSelectWorld collects them.
+public class LevelSelectPath : MonoBehaviour {
+}
