@@ -77,7 +77,9 @@ public static class Host
 			shown.Clear();
 			Console.WriteLine("[scene] " + scene);
 		}
-		foreach (var label in UnityEngine.Object.FindObjectsOfType<Text>()) {
+		var labels = UnityEngine.Object.FindObjectsOfType<Text>();
+		foreach (var hidden in shown.Keys.Except(labels).ToList()) shown.Remove(hidden);
+		foreach (var label in labels) {
 			if (shown.TryGetValue(label, out var text) && text == label.text) continue;
 			shown[label] = label.text;
 			if (label.text.Length > 0) Console.WriteLine("[" + label.name + "] " + label.text.Replace("\n", " / "));
