@@ -36,7 +36,11 @@ public static class Host
 		string arg = words.Length > 1 ? words[1].Trim() : "";
 		switch (words[0]) {
 			case "wait": wait(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
-			case "key": press(down => Input.SetKey(Enum.Parse<KeyCode>(arg, true), down)); break;
+			case "key": {
+				var keys = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(k => Enum.Parse<KeyCode>(k, true)).ToList();
+				press(down => keys.ForEach(k => Input.SetKey(k, down)));
+				break;
+			}
 			case "button": press(down => Input.SetButton(arg, down)); break;
 			case "gamepad": Input.SetJoystickNames(arg == "on" ? new[] { "Gamepad" } : new string[0]); Engine.Step(frame); break;
 			case "pause": Engine.ApplicationPause(true); Engine.Step(frame); break;
@@ -52,7 +56,7 @@ public static class Host
 				else { button.onClick.Invoke(); Engine.Step(frame); }
 				break;
 			}
-			default: Console.WriteLine("commands: wait SECONDS, key KEYCODE, button NAME, gamepad on|off, tap OBJECT, click BUTTON, pause"); break;
+			default: Console.WriteLine("commands: wait SECONDS, key KEYCODE..., button NAME, gamepad on|off, tap OBJECT, click BUTTON, pause"); break;
 		}
 		report();
 	}

@@ -23,10 +23,16 @@ namespace Moments {
 		private Rgba32[][] frames;
 		private int next, count, workerId;
 		private float elapsed;
+		private Task worker;
 		// Filled by the workers, raised on the main thread in Update.
 		private readonly ConcurrentQueue<Action> events = new ConcurrentQueue<Action>();
 
 		void Update() {
+			// The host may run frames faster than real time; while a save runs, a frame lasts at most
+			// about 1/30 s of real time, as on a device, so the worker's events come in over frames.
+			if (worker != null && !worker.IsCompleted) {
+				worker.Wait(33);
+			}
 			while (events.TryDequeue(out Action raise)) {
 				raise();
 			}
@@ -55,7 +61,7 @@ namespace Moments {
 			OnPreProcessingDone?.Invoke();
 			int id = ++workerId, w = width, h = height, delay = 100 / framesPerSecond;
 			string path = Application.persistentDataPath + "/" + filename + ".gif";
-			Task.Run(() => encode(id, copy, w, h, delay, path));
+			worker = Task.Run(() => encode(id, copy, w, h, delay, path));
 		}
 
 		private void encode(int id, Rgba32[][] copy, int w, int h, int delay, string path) {
