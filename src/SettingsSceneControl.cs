@@ -40,8 +40,6 @@ public class SettingsSceneControl : MonoBehaviour
 		updateSoundSetting();
 		updateColorblindSetting();
 		updateButtonsState();
-        // Restore is disabled here and is enabled again only by the restorePurchases callback.
-        restorePurchasesButton.interactable = false;
 	}
 
     public void goToLevelSelect()

@@ -12,7 +12,7 @@ public static class Utils
     public static int minIndexWhere<T>(this IEnumerable<T> list, Func<T, T, bool> isSmallerThan)
     {
         var enumerator = list.GetEnumerator();
-        enumerator.MoveNext();
+        if (!enumerator.MoveNext()) return 0;
 
         // The first element seeds the minimum, so the loop starts comparing from index 1.
         var currentMin = enumerator.Current;

@@ -49,7 +49,7 @@ public class LevelEndTests : GameTest
 		run("wait 3");
 		Assert.Equal(3, hats);
 		Assert.Equal(Rating.threeStars, rating);
-		Assert.True(Data.data().loadCoins() >= 5);
+		Assert.Equal(6, Data.data().loadCoins());
 		Assert.True(Data.data().didPlayIntro);
 		Assert.Empty(Engine.errors);
 	}

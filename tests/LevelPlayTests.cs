@@ -7,7 +7,6 @@ using Xunit;
 public class LevelPlayTests : GameTest
 {
 	static string text(string name) => find<Text>(name).text;
-	static void shifted(string command) { Input.SetKey(KeyCode.LeftShift, true); run(command); Input.SetKey(KeyCode.LeftShift, false); wait(0.1f); }
 
 	[Fact]
 	public void trainsRunStopAndSwitch() {
@@ -35,7 +34,7 @@ public class LevelPlayTests : GameTest
 		Assert.False(t.stopped);
 		run("key Alpha1");
 		Assert.True(t.stopped);
-		shifted("key Alpha1");
+		run("key LeftShift Alpha1");
 		Assert.True(t.stopped);
 		Assert.Equal(2, find<TrackSwitch>("Track 1").selectedBranch);
 		run("key Alpha1");
@@ -72,17 +71,18 @@ public class LevelPlayTests : GameTest
 	[Fact]
 	public void crashesEndTheLevel() {
 		load("world 1-1");
-		var fail = find<GameFailPanel>("Fail Panel");
-		wait(15.4f);
+		var fail = find<GameUI>("Game UI").gameFailPanel;
+		wait(18.8f);
 		run("tap Train");
 		wait(22);
 		Assert.True(fail.gameObject.activeSelf);
 		Assert.False(fail.timesUp.gameObject.activeSelf);
+		Assert.DoesNotContain("END OF RAIL", output.ToString());
 		run("click Try Again");
 		Assert.Equal("world 1-1", SceneManager.GetActiveScene().name);
 		Assert.Null(Host.find("Fail Panel"));
 		Assert.True(find<Train>("Train").stopped);
-		shifted("key Alpha1");
+		run("key LeftShift Alpha1");
 		run("tap Train");
 		wait(8);
 		Assert.Contains("END OF RAIL", output.ToString());
@@ -118,8 +118,8 @@ public class LevelPlayTests : GameTest
 		Assert.Equal(2, w.type);
 		Assert.Equal(2, t.passengers + w.passengers);
 		wait(3);
+		Assert.True(people[2]);
 		Assert.Equal(0, people[2].type);
-		Assert.NotNull(people[2]);
 
 		t.updateType(0);
 		w.updateType(1);
@@ -132,5 +132,16 @@ public class LevelPlayTests : GameTest
 		Assert.Equal(0, t.passengers);
 		Assert.Equal(1, w.type);
 		Assert.Equal(1, w.passengers);
+
+		t.competitorTrain = true;
+		run("tap Train");
+		wait(9.5f);
+		run("tap Train");
+		wait(2);
+		Assert.False(people[2]);
+		Assert.True(blue.GetComponentsInChildren<Person>().Length <= 1);
+		Assert.Equal(0, t.passengers);
+		Assert.Null(t.type);
+		Assert.Empty(Engine.errors);
 	}
 }

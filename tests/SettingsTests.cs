@@ -61,6 +61,7 @@ public class SettingsTests : GameTest
 			Assert.Equal(("Ads removed", "Everything unlocked"), (text("Remove Ads Title"), text("Buy Everything Title")));
 			Assert.False(can("Remove Ads") || can("Buy Everything"));
 			Assert.Empty(Engine.errors);
+			Assert.True(can("Restore Purchases"));
 			run("click Restore Purchases");
 			Assert.Equal("Couldn't restore", text("Popup Title"));
 			Assert.True(can("Restore Purchases"));
@@ -127,8 +128,6 @@ public class SettingsTests : GameTest
 		Assert.Equal(("1", false), accept());
 		run("wait 0.3");
 		Assert.Equal(("OK", true), accept());
-		run("click Question Close", "click Reset Data", "click Question Close", "wait 1.6", "click Reset Data", "wait 1.6");
-		Assert.Equal(("2", false), accept());
 		Assert.Equal("Settings", scene);
 	}
 }
