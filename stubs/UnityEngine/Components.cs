@@ -66,8 +66,8 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float pitch = 1, volume = 1;
-		public bool loop, mute;
+		public float pitch = 1;
+		public bool loop;
 		public bool isPlaying { get; private set; }
 		public int playCount { get; private set; }
 		public void Play() { isPlaying = true; playCount++; }
@@ -98,7 +98,6 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public float mass = 1;
-		public bool isKinematic;
 		public void AddForce(Vector3 force) => velocity += force / mass * 0.02f;
 	}
 
@@ -133,12 +132,11 @@ namespace UnityEngine
 	public class RenderTexture : Texture { }
 
 	public class Canvas : Behaviour { public float scaleFactor = 1; }
-	public class CanvasGroup : Behaviour { public float alpha = 1; public bool interactable = true, blocksRaycasts = true; }
+	public class CanvasGroup : Behaviour { public float alpha = 1; public bool interactable = true; }
 	public class CanvasRenderer : Component
 	{
 		float _alpha = 1;
 		public void SetAlpha(float alpha) => _alpha = alpha;
-		public float GetAlpha() => _alpha;
 	}
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 }
@@ -157,7 +155,6 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
-	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
 	public abstract class UnityEventBase { }
 	public class UnityEvent : UnityEventBase
@@ -185,9 +182,8 @@ namespace UnityEngine.EventSystems
 	public class EventSystem : UIBehaviour
 	{
 		public static EventSystem current { get; set; }
-		public GameObject currentSelectedGameObject { get; private set; }
 		void OnEnable() => current = this;
-		public void SetSelectedGameObject(GameObject selected, BaseEventData data) => currentSelectedGameObject = selected;
+		public void SetSelectedGameObject(GameObject selected, BaseEventData data) { }
 	}
 }
 

@@ -37,7 +37,6 @@ public struct Vector3
     public float sqrMagnitude => x * x + y * y + z * z;
     public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
     public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-    public void Normalize() { this = normalized; }
     public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator -(Vector3 a) => new(-a.x, -a.y, -a.z);
@@ -66,7 +65,6 @@ public struct Quaternion
     // Unity's order: Z first, then X, then Y.
     public static Quaternion Euler(float x, float y, float z) => Axis(y, 0, 1, 0) * Axis(x, 1, 0, 0) * Axis(z, 0, 0, 1);
     public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
-    public static Quaternion AngleAxis(float angle, Vector3 axis) { Vector3 n = axis.normalized; return n == Vector3.zero ? identity : Axis(angle, n.x, n.y, n.z); }
     public Vector3 eulerAngles
     {
         get { Vector3 e = FromAxes(this * Vector3.right, this * Vector3.up, this * Vector3.forward); return new(Wrap(e.x), Wrap(e.y), Wrap(e.z)); }
@@ -93,13 +91,6 @@ public struct Quaternion
     {
         t = Mathf.Clamp01(t); float s = Dot(a, b) < 0f ? -t : t, o = 1f - t;
         return Norm(new(a.x * o + b.x * s, a.y * o + b.y * s, a.z * o + b.z * s, a.w * o + b.w * s));
-    }
-    public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-    {
-        t = Mathf.Clamp01(t); float d = Dot(a, b), sg = d < 0f ? -1f : 1f; d *= sg;
-        if (d > 0.9995f) return Lerp(a, b, t);
-        float th = MathF.Acos(d), sn = MathF.Sin(th), wa = MathF.Sin((1 - t) * th) / sn, wb = sg * MathF.Sin(t * th) / sn;
-        return Norm(new(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
     }
     public static Quaternion operator *(Quaternion l, Quaternion r) => new(l.w * r.x + l.x * r.w + l.y * r.z - l.z * r.y, l.w * r.y + l.y * r.w + l.z * r.x - l.x * r.z,
         l.w * r.z + l.z * r.w + l.x * r.y - l.y * r.x, l.w * r.w - l.x * r.x - l.y * r.y - l.z * r.z);
@@ -129,7 +120,6 @@ public struct Matrix4x4
     }
     public Vector3 MultiplyPoint3x4(Vector3 v) => MultiplyVector(v) + new Vector3(m03, m13, m23);
     public Vector3 MultiplyVector(Vector3 v) => new(m00 * v.x + m01 * v.y + m02 * v.z, m10 * v.x + m11 * v.y + m12 * v.z, m20 * v.x + m21 * v.y + m22 * v.z);
-    public Vector3 MultiplyPoint(Vector3 v) => MultiplyPoint3x4(v) / (m30 * v.x + m31 * v.y + m32 * v.z + m33);
     public Matrix4x4 inverse   // Gauss-Jordan elimination with partial pivoting; singular gives zero, as in Unity
     {
         get
@@ -155,7 +145,6 @@ public static class Mathf
 {
     public const float PI = MathF.PI, Infinity = float.PositiveInfinity, NegativeInfinity = float.NegativeInfinity, Epsilon = float.Epsilon, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI;
     public static float Sin(float f) => MathF.Sin(f);
-    public static float Cos(float f) => MathF.Cos(f);
     public static float Abs(float f) => Math.Abs(f);
     public static int Abs(int v) => Math.Abs(v);
     public static float Max(float a, float b) => a > b ? a : b;
@@ -168,20 +157,10 @@ public static class Mathf
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0f;
     public static float Sqrt(float f) => MathF.Sqrt(f);
-    public static float Pow(float f, float p) => MathF.Pow(f, p);
     public static float Log10(float f) => MathF.Log10(f);
     public static float Log(float f) => MathF.Log(f);
-    public static float Log(float f, float p) => MathF.Log(f, p);
-    public static float Floor(float f) => MathF.Floor(f);
-    public static int FloorToInt(float f) => (int)MathF.Floor(f);
-    public static int RoundToInt(float f) => (int)MathF.Round(f);
-    public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
     public static float Sign(float f) => f >= 0f ? 1f : -1f;
-    public static bool Approximately(float a, float b) => Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8f);
     public static float MoveTowards(float c, float t, float maxDelta) => Abs(t - c) <= maxDelta ? t : c + Sign(t - c) * maxDelta;
-    public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
-    public static float PingPong(float t, float length) => length - Abs(Repeat(t, length * 2f) - length);
-    public static float SmoothStep(float from, float to, float t) { t = Clamp01(t); t = -2f * t * t * t + 3f * t * t; return to * t + from * (1f - t); }
 }
 
 public struct Color
@@ -211,13 +190,6 @@ public class AnimationCurve
     public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
     public Keyframe[] keys { get => (Keyframe[])k.Clone(); set { k = (Keyframe[])(value ?? new Keyframe[0]).Clone(); Array.Sort(k, (p, q) => p.time.CompareTo(q.time)); } }
     public int length => k.Length;
-    public int AddKey(float time, float value)   // new keys get flat (zero) tangents
-    {
-        int i = 0;
-        while (i < k.Length && k[i].time < time) i++;
-        if (i < k.Length && k[i].time == time) return -1;
-        var l = new List<Keyframe>(k); l.Insert(i, new(time, value)); k = l.ToArray(); return i;
-    }
     public float Evaluate(float t)
     {
         if (k.Length == 0) return 0f;
@@ -248,7 +220,6 @@ public static class Random
     {
         get { float u = value, a = MathF.Sqrt(1 - u), b = MathF.Sqrt(u), p = value * 2 * MathF.PI, q = value * 2 * MathF.PI; return new(a * MathF.Sin(p), a * MathF.Cos(p), b * MathF.Sin(q), b * MathF.Cos(q)); }
     }
-    public static Vector3 insideUnitSphere { get { Vector3 v; do v = new(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; } }
 }
 
 public struct Bounds

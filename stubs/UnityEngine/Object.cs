@@ -22,7 +22,6 @@ namespace UnityEngine
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
 		public static void Destroy(Object obj, float t = 0) { if (obj != null) Engine.destroyQueue.Add(obj); }
-		public static void DestroyImmediate(Object obj) => Engine.destroyNow(obj);
 		public static void DontDestroyOnLoad(Object obj) { var go = obj as GameObject ?? (obj as Component)?.gameObject; if (go) go.transform.root.gameObject.keep = true; }
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
@@ -136,9 +135,7 @@ namespace UnityEngine
 			c.step();
 			return c;
 		}
-		public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
 		public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; }
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public class ScriptableObject : Object { }
@@ -180,8 +177,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		internal List<Transform> children = new List<Transform>();
@@ -216,7 +211,6 @@ namespace UnityEngine
 		public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
 		public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
 		public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
 		public Vector3 position {
 			get => _parent == null ? localPosition : _parent.TransformPoint(localPosition);
@@ -232,10 +226,7 @@ namespace UnityEngine
 		public Vector3 up => rotation * Vector3.up;
 		public Vector3 forward => rotation * Vector3.forward;
 
-		public void Rotate(Vector3 euler, Space space = Space.Self) {
-			if (space == Space.Self) localRotation = localRotation * Quaternion.Euler(euler);
-			else rotation = Quaternion.Euler(euler) * rotation;
-		}
+		public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(euler);
 		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 
 		// Turns this Transform into a RectTransform in place, as Unity does when a UI component is added.
@@ -252,7 +243,6 @@ namespace UnityEngine
 
 	public class RectTransform : Transform
 	{
-		public Vector2 sizeDelta = new Vector2(100, 100);
 		public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
 	}
 }
