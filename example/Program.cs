@@ -12,7 +12,7 @@ public static class Host
 {
 	public const float frame = 1 / 30f;
 	static Dictionary<Text, string> shown = new Dictionary<Text, string>();
-	static string scene;
+	static bool loaded;
 
 	static void Main(string[] args) {
 		start(args.Length > 0 ? args[0] : "world 1-1");
@@ -25,7 +25,7 @@ public static class Host
 	}
 
 	public static void start(string sceneName) {
-		Engine.sceneBuilder = Scenes.build;
+		Engine.sceneBuilder = name => { loaded = true; return Scenes.build(name); };
 		SceneManager.LoadScene(sceneName);
 		Engine.Step(frame);
 		report();
@@ -74,19 +74,20 @@ public static class Host
 	public static GameObject find(string name) =>
 		UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
 
-	/// <summary>Prints the scene when it changed and the texts of active labels that changed.</summary>
+	/// <summary>Prints the scene when one was loaded and the texts (and colours) of active labels that changed.</summary>
 	static void report() {
-		if (SceneManager.GetActiveScene().name != scene) {
-			scene = SceneManager.GetActiveScene().name;
+		if (loaded) {
+			loaded = false;
 			shown.Clear();
-			Console.WriteLine("[scene] " + scene);
+			Console.WriteLine("[scene] " + SceneManager.GetActiveScene().name);
 		}
 		var labels = UnityEngine.Object.FindObjectsOfType<Text>();
 		foreach (var hidden in shown.Keys.Except(labels).ToList()) shown.Remove(hidden);
 		foreach (var label in labels) {
-			if (shown.TryGetValue(label, out var text) && text == label.text) continue;
-			shown[label] = label.text;
-			if (label.text.Length > 0) Console.WriteLine("[" + label.name + "] " + label.text.Replace("\n", " / "));
+			var text = label.text.Replace("\n", " / ") + (label.color == Color.white ? "" : " " + label.color);
+			if (shown.TryGetValue(label, out var before) && before == text) continue;
+			shown[label] = text;
+			if (label.text.Length > 0) Console.WriteLine("[" + label.name + "] " + text);
 		}
 	}
 }

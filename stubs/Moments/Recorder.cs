@@ -33,7 +33,8 @@ namespace Moments {
 			if (worker != null && !worker.IsCompleted) {
 				worker.Wait(33);
 			}
-			while (events.TryDequeue(out Action raise)) {
+			// One event a frame, so the last progress is seen before the file is reported saved.
+			if (events.TryDequeue(out Action raise)) {
 				raise();
 			}
 			if (State != RecorderState.Recording) {
