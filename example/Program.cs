@@ -32,6 +32,13 @@ public static class Host
 	}
 
 	public static void run(string line) {
+		try { command(line); }
+		// Like the player, a script's exception in a UI or input handler is logged and the game goes on.
+		catch (Exception e) { Console.WriteLine(e.InnerException ?? e); }
+		report();
+	}
+
+	static void command(string line) {
 		var words = line.Trim().Split(' ', 2);
 		string arg = words.Length > 1 ? words[1].Trim() : "";
 		switch (words[0]) {
@@ -58,7 +65,6 @@ public static class Host
 			}
 			default: Console.WriteLine("commands: wait SECONDS, key KEYCODE..., button NAME, gamepad on|off, tap OBJECT, click BUTTON, pause"); break;
 		}
-		report();
 	}
 
 	public static void wait(float seconds) {
