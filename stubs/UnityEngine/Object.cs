@@ -21,7 +21,7 @@ namespace UnityEngine
 		public override int GetHashCode() => base.GetHashCode();
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
-		public static void Destroy(Object obj, float t = 0) { if (obj != null) Engine.destroyQueue.Add(obj); }
+		public static void Destroy(Object obj) { if (obj != null) Engine.destroyQueue.Add(obj); }
 		public static void DontDestroyOnLoad(Object obj) { var go = obj as GameObject ?? (obj as Component)?.gameObject; if (go) go.transform.root.gameObject.keep = true; }
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
@@ -92,7 +92,6 @@ namespace UnityEngine
 			for (var t = transform; t != null; t = t.parent) { var c = t.GetComponent<T>(); if (c != null) return c; }
 			return default;
 		}
-		public bool CompareTag(string t) => tag == t;
 	}
 
 	public class Component : Object
@@ -101,7 +100,6 @@ namespace UnityEngine
 		public Transform transform => gameObject.transform;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
@@ -177,7 +175,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal List<Transform> children = new List<Transform>();
 		Transform _parent;
@@ -189,7 +187,6 @@ namespace UnityEngine
 		public Transform root => _parent == null ? this : _parent.root;
 		public int childCount => children.Count;
 		public Transform GetChild(int i) => children[i];
-		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 		public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
 
 		public void SetParent(Transform p, bool worldPositionStays = true) {
