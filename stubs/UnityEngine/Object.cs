@@ -191,7 +191,9 @@ namespace UnityEngine
 
 		public void SetParent(Transform p, bool worldPositionStays = true) {
 			Vector3 pos = position, scale = lossyScale; Quaternion rot = rotation;
-			bool was = gameObject.activeInHierarchy;
+			bool was = gameObject.activeInHierarchy, will = gameObject.activeSelf && (p == null || p.gameObject.activeInHierarchy);
+			// Scripts are disabled while still active, and enabled once they are.
+			if (was && !will) Engine.setActive(gameObject, false, was);
 			_parent?.children.Remove(this);
 			_parent = p;
 			p?.children.Add(this);
@@ -200,7 +202,7 @@ namespace UnityEngine
 				var ps = p == null ? Vector3.one : p.lossyScale;
 				localScale = new Vector3(scale.x / ps.x, scale.y / ps.y, scale.z / ps.z);
 			}
-			if (was != gameObject.activeInHierarchy) Engine.setActive(gameObject, !was, was);
+			if (!was && will) Engine.setActive(gameObject, true, was);
 		}
 
 		public Matrix4x4 localToWorldMatrix => (_parent == null ? Matrix4x4.identity : _parent.localToWorldMatrix) * Matrix4x4.TRS(localPosition, localRotation, localScale);
