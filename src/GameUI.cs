@@ -89,8 +89,7 @@ public class GameUI : MonoBehaviour {
 		StartCoroutine(animateHats((int)rating));
 
 		gameEndPanel.levelSelectButton.onClick.AddListener(levelSelectAction);
-		// The next-level button also opens level select.
-		gameEndPanel.nextLevelButton.onClick.AddListener(levelSelectAction);
+		gameEndPanel.nextLevelButton.onClick.AddListener(nextLevelAction);
 
 		Move winnings = this.gameMenu.moveStats;
 		// Moves the winnings counter up by 65 units over one second.

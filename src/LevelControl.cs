@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
 
 public class LevelControl : MonoBehaviour {
@@ -27,13 +28,19 @@ public class LevelControl : MonoBehaviour {
 		var data = Data.data();
 		var scene = SceneManager.GetActiveScene().name;
 		var parts = scene.Split(' ', '-');
+		var levelId = new LevelId(int.Parse(parts[1]), int.Parse(parts[2]));
 		gameUI.LevelInfo = new LevelInfoData {
-			levelId = new LevelId(int.Parse(parts[1]), int.Parse(parts[2])),
+			levelId = levelId,
 			passengerTarget = passengerTarget,
 			timeLimit = timeLimit
 		};
 		gameUI.tryAgainAction = () => SceneManager.LoadScene(scene);
 		gameUI.levelSelectAction = () => SceneManager.LoadScene("Level select");
+		gameUI.nextLevelAction = () => {
+			var next = data.worldController.nextLevel(data.worldController.levelForId(levelId));
+			SceneManager.LoadScene(next != null ? next.levelId.sceneName() : "Level select");
+		};
+		gameUI.gameEndPanel.shouldShowAd = () => Advertisement.Show();
 		gameUI.gameMenu.onPause(gameUI.pause);
 		gameUI.gameMenu.setCoins(data.loadCoins(), false);
 		gameUI.gameIntroPanel.passengerCount.text = string.Format(data.localizedString("intro passengers"), passengerTarget);

@@ -141,6 +141,10 @@ public class ComponentTests : GameTest, IDisposable
 		False(popup.gameObject.activeSelf);
 		popup.surePressed();
 		Equal(2, PlayerPrefs.GetInt("newgamesignedup"));
+		make<UnityEngine.EventSystems.EventSystem>();
+		var button = make<Button>();
+		make<SelectOnEnable>("selectThis", button);
+		Same(button.gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
 	}
 
 	[Fact]

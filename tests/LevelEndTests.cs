@@ -136,6 +136,27 @@ public class LevelEndTests : GameTest
 	}
 
 	[Fact]
+	public void nextLevelAfterWin() {
+		load("world 1-1");
+		run("tap Train", "click Win Button", "wait 3", "click Next Level");
+		Assert.Equal("world 1-2", SceneManager.GetActiveScene().name);
+		load("world 1-4");
+		run("tap Train", "click Win Button", "wait 3", "click Next Level");
+		Assert.Equal("Level select", SceneManager.GetActiveScene().name);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void adButtonShowsAd() {
+		load("world 1-1");
+		run("tap Train", "click Win Button", "wait 3");
+		Assert.True(ui.gameEndPanel.adButton.gameObject.activeSelf);
+		run("click Ad Button");
+		Assert.Contains("Ad shown", output.ToString());
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
 	public void secondShareReusesGif() {
 		load("world 1-1");
 		run("tap Train");

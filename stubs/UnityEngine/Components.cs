@@ -183,7 +183,8 @@ namespace UnityEngine.EventSystems
 	{
 		public static EventSystem current { get; set; }
 		void OnEnable() => current = this;
-		public void SetSelectedGameObject(GameObject selected, BaseEventData data) { }
+		public GameObject currentSelectedGameObject { get; private set; }
+		public void SetSelectedGameObject(GameObject selected, BaseEventData data) => currentSelectedGameObject = selected;
 	}
 }
 
