@@ -66,6 +66,7 @@ public class ControlsPanel : MonoBehaviour
 	void Start ()
 	{
 		levelControl = FindObjectOfType<LevelControl>();
+		attachToTrains();
 		StartCoroutine(CheckForControllers());
 	}
 

@@ -60,10 +60,20 @@ public class GameFailPanel : MonoBehaviour {
 			processingPanel.SetActive(false);
 		}
 
-		// The saved callback only sets a flag, and sharing runs here on the main thread during
-		// Update.
+		// The saved callback, raised on the recorder's worker thread, only sets flags; the coins
+		// and sharing run here on the main thread during Update.
 		if (readyToShare) {
 			readyToShare = false;
+
+			Data data = Data.data();
+			// Every completed save gives 10 coins, and the counter shows them briefly before they move
+			// into the total after half a second.
+			data.changeCoins(10);
+			gameUI.gameMenu.setEarnedCoins(10, false);
+			Dispatch.after(this, 0.5f, () => {
+				gameUI.gameMenu.setCoins(data.loadCoins());
+				gameUI.gameMenu.setEarnedCoins(0);
+			});
 			share();
 		}
 	}
@@ -87,6 +97,7 @@ public class GameFailPanel : MonoBehaviour {
 			share();
 		} else {
 			processingPanel.SetActive(true);
+			isProcessingGif = true;
 			recoder.Save("replay");
 		}
 	}
@@ -148,17 +159,8 @@ public class GameFailPanel : MonoBehaviour {
 
 	private void onFileSaved(int workerId, string filepath) {
 		progress = null;
+		isProcessingGif = false;
 		readyToShare = true;
-
-		Data data = Data.data();
-		// Every completed save gives 10 coins, and the counter shows them briefly before they move
-		// into the total after half a second.
-		data.changeCoins(10);
-		gameUI.gameMenu.setEarnedCoins(10, false);
-		Dispatch.after(this, 0.5f, () => {
-			gameUI.gameMenu.setCoins(data.loadCoins());
-			gameUI.gameMenu.setEarnedCoins(0);
-		});
 	}
 
 	private void onFileSaveProgress(int workerId, float progress) {

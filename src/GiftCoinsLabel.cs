@@ -11,10 +11,12 @@ public class GiftCoinsLabel : MonoBehaviour {
 	public int countTo = 10000;
 
 	private float? startTime;
+	private int fontSize;
 
 	// Use this for initialization
 	void Start () {
 		label = GetComponent<NumberLabel>();
+		fontSize = GetComponent<Text>().fontSize;
 	}
 
 	void OnEnable() {
@@ -30,9 +32,8 @@ public class GiftCoinsLabel : MonoBehaviour {
 		float elapsedTime = Time.timeSinceLevelLoad - startTime.Value;
 		if (elapsedTime > 2) {
 			label.setValue(countTo);
-			// The font gets 20 larger on every finished count, so repeated enables keep making it
-			// bigger.
-			GetComponent<Text>().fontSize += 20;
+			// The font ends 20 larger than it started.
+			GetComponent<Text>().fontSize = fontSize + 20;
 			startTime = null;
 			return;
 		}

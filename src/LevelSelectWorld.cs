@@ -87,9 +87,8 @@ public class LevelSelectWorld : MonoBehaviour, Interactable {
 		Material[] mats = renderer.sharedMaterials;
 		for (int i = 0; i < mats.Length; i++) {
 			Material mat = mats[i];
-			// A null slot stops the loop, so later slots on this renderer keep their original
-			// materials.
-			if (mat == null) {return;}
+			// A null slot is skipped.
+			if (mat == null) {continue;}
 			if (mat.name.Contains("Vertex")) {
 				mats[i] = greyVertexColorMaterial;
 			} else if (mat.name.Contains("Colors")) {

@@ -22,14 +22,10 @@ public class Shake : MonoBehaviour
 	
 	void Awake() {
 		transform = GetComponent<Transform>();
+		startPosition = transform.localPosition;
 	}
 
-	/// <summary>
-	/// The rest position is read in Start, so a shake fired from OnEnable before Start uses a zero
-	/// position.
-	/// </summary>
 	void Start() {
-		startPosition = transform.localPosition;
 		if (trigger == Trigger.Start) {
 			perform(delay);
 		}

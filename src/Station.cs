@@ -88,12 +88,12 @@ public class Station : MonoBehaviour
 	void spawnPerson()
 	{
 		if (people.Count >= capacity) return;
+		if (generatedPeopleTypes.Count() == 0) return;
 	
 		var p = Instantiate(personPrefab).GetComponent<Person>();
 		p.transform.parent = transform;
 		
 		// generate
-		if (generatedPeopleTypes.Count() == 0) return;
 		p.setType(generatedPeopleTypes[Random.Range(0, generatedPeopleTypes.Count())]);
 		
 		// move to a random platform

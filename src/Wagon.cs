@@ -108,7 +108,7 @@ public class Wagon : MonoBehaviour
 
 	public void setTrainType (int type) {
 		updateType(type);
-		wagon?.setTrainType(type);
+		if (wagon != null) wagon.setTrainType(type);
 	}
 
 	public void Init (TrackPoint to, TrackPoint from, float progress)
@@ -281,7 +281,7 @@ public class Wagon : MonoBehaviour
 	public virtual void OnTriggerEnter(Collider other)
 	{
 		var layer = other.gameObject.layer;
-		if ((layer & interactableLayer) > 0)
+		if (layer == interactableLayer)
 		{
 			return;
 		}

@@ -28,11 +28,13 @@ public class WagonInteract : MonoBehaviour, Interactable
             direction = 1;
         }
 		// Bobbing is added on first tap and reused after, so it never stacks.
-		var bobbing = train.meshes.GetComponent<Bobbing>() ?? train.meshes.AddComponent<Bobbing>();
+		var bobbing = train.meshes.GetComponent<Bobbing>();
+		if (bobbing == null) bobbing = train.meshes.AddComponent<Bobbing>();
 		bobbing.StartBob(direction);
 		foreach(var wag in train.wagons)
 		{
-			var wagonBobbing = wag.meshes.GetComponent<Bobbing>() ?? wag.meshes.AddComponent<Bobbing>();
+			var wagonBobbing = wag.meshes.GetComponent<Bobbing>();
+			if (wagonBobbing == null) wagonBobbing = wag.meshes.AddComponent<Bobbing>();
 			wagonBobbing.StartBob(direction);
 		}
 

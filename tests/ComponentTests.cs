@@ -85,6 +85,9 @@ public class ComponentTests : GameTest, IDisposable
 		Equal((0f, 0f, false), (sh.transform.localPosition.y, cg.alpha, fade.gameObject.activeSelf));
 		var pulse = make<Pulse>("trigger", "Start").transform;
 		var shake = make<Shake>("trigger", "Start").transform;
+		var rested = new GameObject("Rested");
+		rested.transform.localPosition = at(5);
+		on<Shake>(rested, "trigger", "OnEnable");
 		var fast = make<FastSpin>("curve", AnimationCurve.EaseInOut(0, 4, 1, 0));
 		var spin = make<Spinning>("speed", 1f).transform;
 		var gift = make<GiftCoinsLabel>("countCurve", AnimationCurve.Linear(0, 0, 1, 1)).GetComponent<Text>();
@@ -98,6 +101,7 @@ public class ComponentTests : GameTest, IDisposable
 		True(fast.transform.localScale.x > 1.5f && shake.localPosition.y < -1);
 		wait(2);
 		Equal((1f, 0.0, "10000", 0.5f, false, 1f), (fast.transform.localScale.x, r3(shake.localPosition.y), gift.text, grow.transform.localScale.x, grow.enabled, prog.localScale.x));
+		Equal(5f, rested.transform.localPosition.x);
 		make<Camera>().tag = "MainCamera";
 		var ui = make<FloatingUI>("attachedTo", new GameObject("At"));
 		ui.attachedTo.transform.position = new Vector3(0, 0, 10);

@@ -161,15 +161,15 @@ public class LevelEndTests : GameTest
 		load("world 1-1");
 		run("tap Train");
 		lc.didCrash(null);
-		run("wait 1", "click Share");
-		shared(1);
 		int saves = 0;
 		Camera.main.GetComponent<Moments.Recorder>().OnPreProcessingDone += () => saves++;
+		run("wait 1", "click Share", "click Share");
+		shared(1);
 		var written = File.GetLastWriteTimeUtc(gif);
 		run("click Share");
 		shared(2);
 		Assert.Equal(3, output.ToString().Split("startActivity:").Length);
-		Assert.Equal(0, saves);
+		Assert.Equal(1, saves);
 		Assert.Equal(written, File.GetLastWriteTimeUtc(gif));
 		Assert.Equal(10, Data.data().loadCoins());
 		Assert.Empty(Engine.errors);

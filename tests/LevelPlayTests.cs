@@ -27,6 +27,8 @@ public class LevelPlayTests : GameTest
 		wait(1);
 		Assert.Equal(x, t.transform.position.x);
 		run("key Alpha1");
+		Assert.False(t.stopped);
+		run("key Alpha1");
 		Assert.True(t.stopped);
 		run("gamepad on");
 		wait(1);
@@ -65,12 +67,18 @@ public class LevelPlayTests : GameTest
 		Assert.Equal("6/5", text("Passengers"));
 		Assert.Equal("6", text("Earned Coins"));
 		Assert.Equal(1, t.type);
+		blue.generateType0 = false;
+		var idle = Object.Instantiate(blue.gameObject);
+		int people = idle.GetComponentsInChildren<Person>().Length;
+		wait(4);
+		Assert.Equal(people, idle.GetComponentsInChildren<Person>().Length);
 		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
 	public void crashesEndTheLevel() {
 		load("world 1-1");
+		foreach (var w in Object.FindObjectsOfType<Wagon>()) w.gameObject.layer = 9;
 		var fail = find<GameUI>("Game UI").gameFailPanel;
 		wait(18.8f);
 		run("tap Train");
